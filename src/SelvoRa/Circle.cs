@@ -145,9 +145,8 @@ namespace SelvoRa {
     /// </summary>
     /// <param name="corrupted">If set to <c>true</c> corrupted.</param>
     public void Explode( bool corrupted ) {
-      // Returns only when the component is disabled and its object is also inactive; either one
-      // alone still lets the explosion through.
-      if ( !enabled && !gameObject.activeSelf )
+      // A circle that is disabled or inactive (already back in its pool) does not explode.
+      if ( !enabled || !gameObject.activeSelf )
         return;
 
       CircleManager.Instance.Removed( this );

@@ -95,9 +95,9 @@ namespace SelvoRa
             }
             else
             {
-                // The int overload of Random.Range excludes its maximum, so CircleMaximum itself
-                // is never drawn when the bounds differ.
-                count = Random.Range(wave.CircleMinimum, wave.CircleMaximum);
+                // The int overload of Random.Range excludes its maximum, hence the + 1 that lets
+                // CircleMaximum itself be drawn.
+                count = Random.Range(wave.CircleMinimum, wave.CircleMaximum + 1);
             }
 
             Spawn(count, _circlePool, false, 0);

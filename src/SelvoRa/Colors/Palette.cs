@@ -111,7 +111,7 @@ namespace SelvoRa.Colors
 		private static void DefinePalette()
 		{
 			// Every shade must hold at least three colours, or the indexing below throws.
-			int count = Singleton<PropertiesManager>.Instance.ColorProperties.Shades.Count - 1;
+			int count = Singleton<PropertiesManager>.Instance.ColorProperties.Shades.Count;
 			int random = Random.Range(0, count);
 			_shade = Singleton<PropertiesManager>.Instance.ColorProperties.Shades[random];
 

@@ -301,15 +301,14 @@ namespace SelvoRa.Score
         }
 
         /// <summary>
-        /// A failed best-score request is reported through OnRank with BAD_VALUE, and OnScore is
-        /// not raised.
+        /// A failed best-score request falls back on the local record, as a server with no "Score"
+        /// statistic does, and raises OnScore.
         /// </summary>
         private void OnGetBestScoreFailure(PlayFabError error)
         {
             GlobalErrors(error);
-            _rank = BAD_VALUE;
-            _totalPlayers = BAD_VALUE;
-            OnRank?.Invoke(_rank, _totalPlayers);
+            GetLocalBestScore();
+            OnScore?.Invoke(_bestScore);
         }
 
         /// <summary>
@@ -336,15 +335,14 @@ namespace SelvoRa.Score
         }
 
         /// <summary>
-        /// Only the result of the "total" lookup is kept in found, so a missing "rank" with a
-        /// present "total" reaches the conversion with a null rank.
+        /// Both "rank" and "total" must be found; otherwise the rank is unknown.
         /// </summary>
         private void OnGetRankSuccess(ExecuteCloudScriptResult result)
         {
             JsonObject jsonResult = (JsonObject)result.FunctionResult;
             var found = true;
             found = jsonResult.TryGetValue("rank", out object rank);
-            found = jsonResult.TryGetValue("total", out object total);
+            found &= jsonResult.TryGetValue("total", out object total);
 
             if (found)
             {

@@ -56,12 +56,9 @@ namespace SelvoRa.UI.Screen
             _mainMenu.Show();
         }
 
-        /// <summary>
-        /// This shows the main menu rather than hiding it.
-        /// </summary>
         protected override void HideProtected()
         {
-            _mainMenu.Show();
+            _mainMenu.Hide();
         }
 
         /// <summary>

@@ -198,12 +198,9 @@ namespace SelvoRa.UI.Screen
             _gameMenu.Show();
         }
 
-        /// <summary>
-        /// This shows the game menu rather than hiding it.
-        /// </summary>
         protected override void HideProtected()
         {
-            _gameMenu.Show();
+            _gameMenu.Hide();
         }
 
         /// <summary>
@@ -328,8 +325,8 @@ namespace SelvoRa.UI.Screen
                 int i = Singleton<ScoreManager>.Instance.BestScore - Singleton<ScoreManager>.Instance.Score;
                 i++;
                 _highScoreText.fontSize = 64f;
-                // A zero score always shows "1 point", whatever the best score is.
-                if (Singleton<ScoreManager>.Instance.Score == 0)
+                // Without a record (BAD_VALUE) a zero score would count 0 points, so 1 is shown.
+                if (Singleton<ScoreManager>.Instance.BestScore == ScoreManager.BAD_VALUE)
                 {
                     i = 1;
                 }
