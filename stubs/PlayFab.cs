@@ -25,8 +25,6 @@ namespace PlayFab.ClientModels
 
     public class LoginResult
     {
-        public string PlayFabId;
-        public bool NewlyCreated;
     }
 
     public class ExecuteCloudScriptRequest
@@ -65,7 +63,6 @@ namespace PlayFab
     public class PlayFabError
     {
         public PlayFabErrorCode Error;
-        public string ErrorMessage;
     }
 
     public static class PlayFabClientAPI
@@ -87,18 +84,16 @@ namespace PlayFab
 
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            bool created = false;
             if (!Unavailable && !_players.ContainsKey(request.CustomId) && request.CreateAccount == true)
             {
                 _players[request.CustomId] = new Dictionary<string, int>();
-                created = true;
             }
             if (!Unavailable && _players.ContainsKey(request.CustomId))
             {
                 _player = request.CustomId;
             }
             Answer(Unavailable ? PlayFabErrorCode.ServiceUnavailable : _player == request.CustomId ? PlayFabErrorCode.Success : PlayFabErrorCode.AccountNotFound,
-                () => new LoginResult { PlayFabId = request.CustomId, NewlyCreated = created }, resultCallback, errorCallback, false);
+                () => new LoginResult(), resultCallback, errorCallback, false);
         }
 
         public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback)
@@ -149,7 +144,7 @@ namespace PlayFab
             }
             if (code != PlayFabErrorCode.Success)
             {
-                Engine.NextFrame(() => errorCallback?.Invoke(new PlayFabError { Error = code, ErrorMessage = code.ToString() }));
+                Engine.NextFrame(() => errorCallback?.Invoke(new PlayFabError { Error = code }));
                 return;
             }
             T answer = result();

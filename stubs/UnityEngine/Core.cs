@@ -7,9 +7,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time;
         public static float deltaTime;
-        public static float unscaledDeltaTime;
         public static float fixedDeltaTime = 0.02f;
         public static float fixedTime;
         public static float timeScale = 1f;
@@ -17,13 +15,13 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = fixedTime = 0f;
+            deltaTime = fixedTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
@@ -84,7 +82,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 
@@ -125,7 +122,6 @@ namespace UnityEngine
         public static int Max(int a, int b) => Math.Max(a, b);
         public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -58,8 +58,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => _activeSelf;
-        public bool activeInHierarchy => _activeSelf;
-        public GameObject gameObject => this;
         public Transform transform => GetComponent<Transform>();
 
         public GameObject(string name = "GameObject")

@@ -6,10 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary> Only its size: no pixel is kept, since nothing is drawn. </summary>
     public class Texture2D : Object
     {
-        private readonly Color[] _pixels;
-
         public int width { get; }
         public int height { get; }
 
@@ -17,27 +16,16 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            _pixels = new Color[width * height];
         }
 
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                Texture2D texture = new Texture2D(4, 4);
-                Array.Fill(texture._pixels, Color.white);
-                return texture;
-            }
-        }
+        public static Texture2D whiteTexture => new Texture2D(4, 4);
 
-        public void SetPixel(int x, int y, Color color) => _pixels[y * width + x] = color;
-        public Color GetPixel(int x, int y) => _pixels[y * width + x];
+        public void SetPixel(int x, int y, Color color) { }
         public void Apply() { }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
         /// <summary> At 100 pixels per unit, as Sprite.Create makes them. </summary>
@@ -45,7 +33,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { rect = rect };
         }
     }
 
@@ -57,29 +45,24 @@ namespace UnityEngine
         public Color GetColor(string name) => _colors.TryGetValue(name, out Color color) ? color : default(Color);
     }
 
+    /// <summary> The shader values of a renderer, which draws nothing here. </summary>
     public class MaterialPropertyBlock
     {
-        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-
-        public void SetFloat(string name, float value) => _floats[name] = value;
-        public float GetFloat(string name) => _floats.TryGetValue(name, out float value) ? value : 0f;
+        public void SetFloat(string name, float value) { }
     }
 
     public class SpriteRenderer : Component
     {
-        private MaterialPropertyBlock _block;
-
         public bool enabled = true;
         public Sprite sprite;
         public Color color = Color.white;
         public int sortingOrder;
 
-        public void SetPropertyBlock(MaterialPropertyBlock block) => _block = block;
+        public void SetPropertyBlock(MaterialPropertyBlock block) { }
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
         public int pixelWidth = 1500;
