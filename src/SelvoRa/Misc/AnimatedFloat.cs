@@ -31,11 +31,11 @@ namespace SelvoRa.Misc
 
         /// <summary>
         /// Sets Progress to the share of the duration passed at time and returns the value at that
-        /// share. A duration of 0 ends at once.
+        /// share.
         /// </summary>
         public float Lerp(float time)
         {
-            Progress = _duration > 0f ? Mathf.Clamp01((time - _startTime) / _duration) : 1f;
+            Progress = Mathf.Clamp01((time - _startTime) / _duration);
 
             return Mathf.Lerp(_from, _to, Progress);
         }
