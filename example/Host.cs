@@ -22,9 +22,9 @@ namespace Example
         /// <summary> Each button: the menu that shows it, and the screen method it is wired to. </summary>
         private readonly Dictionary<string, (string[] menus, Action click)> _buttons;
 
-        public Host(string settingsPath = null)
+        public Host()
         {
-            Scene = Scene.Load(settingsPath);
+            Scene = Scene.Load();
             ApplicationScreen application = Scene.ApplicationScreen;
             GameScreen game = Scene.GameScreen;
             _buttons = new Dictionary<string, (string[], Action)>
