@@ -68,9 +68,9 @@ namespace Example
                 case "toggle" when words.Length == 2 && Scene.Toggles.ContainsKey(words[1]):
                     return Toggle(words[1]);
                 case "tap" when words.Length == 3 && valid:
-                    return Drag(new Vector2(numbers[0], numbers[1]), new Vector2(numbers[0], numbers[1]), 0);
+                    return Drag(line, new Vector2(numbers[0], numbers[1]), new Vector2(numbers[0], numbers[1]), 0);
                 case "drag" when words.Length == 5 && valid:
-                    return Drag(new Vector2(numbers[0], numbers[1]), new Vector2(numbers[2], numbers[3]), 5);
+                    return Drag(line, new Vector2(numbers[0], numbers[1]), new Vector2(numbers[2], numbers[3]), 5);
                 case "screen" when words.Length == 1:
                     return Screen();
                 default:
@@ -92,6 +92,11 @@ namespace Example
         private string Toggle(string name)
         {
             UnityEngine.UI.Toggle toggle = Scene.Toggles[name];
+            string panel = Scene.Panels.FirstOrDefault(Scene.IsOpen);
+            if (panel != null)
+            {
+                return $"under the {panel} menu: toggle {name}\n";
+            }
             if (!Scene.IsOpen("game") || !toggle.interactable)
             {
                 return "not on screen: " + name + "\n";
@@ -100,10 +105,27 @@ namespace Example
             return string.Empty;
         }
 
-        /// <summary> Presses at the first world point, moves to the second over steps frames, releases there. </summary>
-        private string Drag(Vector2 from, Vector2 to, int steps)
+        /// <summary>
+        /// Presses at the first world point, moves to the second over steps frames, releases there.
+        /// A press under a panel, off the screen or on the game's bars reaches nothing.
+        /// </summary>
+        private string Drag(string line, Vector2 from, Vector2 to, int steps)
         {
-            Input.Press(Scene.Camera.WorldToScreenPoint(from));
+            Vector3 press = Scene.Camera.WorldToScreenPoint(from);
+            string panel = Scene.Panels.FirstOrDefault(Scene.IsOpen);
+            if (panel != null)
+            {
+                return $"under the {panel} menu: {line}\n";
+            }
+            if (press.x < 0f || press.y < 0f || press.x > Scene.Camera.pixelWidth || press.y > Scene.Camera.pixelHeight)
+            {
+                return "off the screen: " + line + "\n";
+            }
+            if (Scene.IsOpen("game") && (press.y < Scene.GameScreen.BottomMargin || press.x > Scene.Camera.pixelWidth - Scene.GameScreen.RightMargin))
+            {
+                return "on the UI bar: " + line + "\n";
+            }
+            Input.Press(press);
             Frames(1);
             for (int i = 1; i <= steps; i++)
             {

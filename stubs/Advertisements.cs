@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads, an ad service: once initialised every placement is ready, and a shown
-// video reports that it was watched to the end. Nothing is shown.
+// video ends on the next frame, watched to the end unless a test sets another result. Nothing is
+// shown.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -19,6 +20,9 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId) => isInitialized;
 
-        public static void Show(string placementId, ShowOptions showOptions) => showOptions?.resultCallback?.Invoke(ShowResult.Finished);
+        /// <summary> Set by tests only: what the next shown videos report. </summary>
+        public static ShowResult Result { get; set; } = ShowResult.Finished;
+
+        public static void Show(string placementId, ShowOptions showOptions) => Engine.NextFrame(() => showOptions?.resultCallback?.Invoke(Result));
     }
 }

@@ -7,6 +7,7 @@ using PlayFab;
 using PlayFab.ClientModels;
 using SelvoRa;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,6 +27,7 @@ namespace Tests
         {
             PlayerPrefs.DeleteAll();
             PlayFabClientAPI.Reset();
+            Advertisement.Result = ShowResult.Finished;
             UnityEngine.Random.InitState(7);
             SystemInfo.deviceUniqueIdentifier = PLAYER;
         }

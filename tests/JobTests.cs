@@ -5,6 +5,7 @@ using SelvoRa.Colors;
 using SelvoRa.Effects;
 using SelvoRa.Properties;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 namespace Tests
@@ -238,6 +239,9 @@ namespace Tests
             int circles = Circles.Count;
 
             Run("click continue");
+            Assert.True(IsOpen("ads"));
+
+            Run("frames 1");
             Assert.Equal("Bonus Wave", Text("game wave"));
             Assert.False(IsOpen("ads"));
 
@@ -245,6 +249,20 @@ namespace Tests
             Assert.Equal(circles, Circles.Count);
             Assert.Equal("explosion: [. .] off", Effect("explosion"));
             Assert.Equal("point: [. .] off", Effect("point"));
+        }
+
+        [Fact]
+        public void ASkippedVideoGivesNoBonusWaveAndTheEndScreenShowsAgain()
+        {
+            Play();
+            Lose();
+            Run("frames 5");
+            Advertisement.Result = ShowResult.Skipped;
+
+            Run("click continue", "frames 5");
+            Assert.True(IsOpen("end") && !IsOpen("ads"));
+            Assert.Equal("Wave 1", Text("game wave"));
+            Assert.Equal("Score 0", Text("game score"));
         }
 
         [Fact]
@@ -272,10 +290,13 @@ namespace Tests
             Play();
             Vector3 position = Circles[0].transform.position;
 
-            Run("click pause", "frames 30");
+            Run("toggle explosion", "click pause", "frames 30");
             Assert.True(IsOpen("pause"));
             Assert.True(Host.Scene.Camera.GetComponent<SuperBlur.SuperBlur>().enabled);
             Assert.Equal(position, Circles[0].transform.position);
+            string explosion = Effect("explosion");
+            Assert.Equal("under the pause menu: tap 0 0\n", Run("tap 0 0"));
+            Assert.Equal(explosion, Effect("explosion"));
 
             Run("click resume", "frames 30");
             Assert.False(IsOpen("pause") || Host.Scene.Camera.GetComponent<SuperBlur.SuperBlur>().enabled);

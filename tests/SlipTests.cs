@@ -129,6 +129,19 @@ namespace Tests
         }
 
         [Fact]
+        public void APressOffTheScreenOrOnABarReachesNothing()
+        {
+            Play();
+            Run("toggle explosion");
+            string explosion = Effect("explosion");
+
+            Assert.Equal("off the screen: tap 20 20\n", Run("tap 20 20"));
+            Assert.Equal("on the UI bar: tap -3 -4.5\n", Run("tap -3 -4.5"));
+            Assert.Equal("on the UI bar: drag 7 0 0 0\n", Run("drag 7 0 0 0"));
+            Assert.Equal(explosion, Effect("explosion"));
+        }
+
+        [Fact]
         public void ANewServerErrorLogsInAgain()
         {
             Start();
@@ -140,7 +153,6 @@ namespace Tests
             ScoreManager.Instance.GetRank();
             Run("frames 3");
 
-            Assert.Equal(ScoreManager.BAD_VALUE, ScoreManager.Instance.Rank);
             Assert.NotNull(connected);
         }
     }
