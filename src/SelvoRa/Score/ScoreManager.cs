@@ -68,15 +68,15 @@ namespace SelvoRa.Score
         /// <summary>
         /// The current rank.
         /// </summary>
-        private int _rank = ~0;
+        private int _rank = BAD_VALUE;
         /// <summary>
         /// The total number of players.
         /// </summary>
-        private int _totalPlayers = ~0;
+        private int _totalPlayers = BAD_VALUE;
         /// <summary>
         /// The best score.
         /// </summary>
-        private int _bestScore = ~0;
+        private int _bestScore = BAD_VALUE;
         /// <summary>
         /// The high score.
         /// </summary>
@@ -331,7 +331,7 @@ namespace SelvoRa.Score
                 GeneratePlayStreamEvent = true,
             },
             OnGetRankSuccess,
-            OnGetRankeFailure);
+            OnGetRankFailure);
         }
 
         /// <summary>
@@ -340,8 +340,7 @@ namespace SelvoRa.Score
         private void OnGetRankSuccess(ExecuteCloudScriptResult result)
         {
             JsonObject jsonResult = (JsonObject)result.FunctionResult;
-            var found = true;
-            found = jsonResult.TryGetValue("rank", out object rank);
+            bool found = jsonResult.TryGetValue("rank", out object rank);
             found &= jsonResult.TryGetValue("total", out object total);
 
             if (found)
@@ -372,7 +371,7 @@ namespace SelvoRa.Score
             OnRank?.Invoke(_rank, _totalPlayers);
         }
 
-        private void OnGetRankeFailure(PlayFabError error)
+        private void OnGetRankFailure(PlayFabError error)
         {
             GlobalErrors(error);
 
