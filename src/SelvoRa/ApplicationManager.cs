@@ -39,12 +39,12 @@ namespace SelvoRa
 
             UnityEngine.Advertisements.Advertisement.Initialize(UNITY_ADS_GAME_ID);
 
-            InitilizeAndShowGoogleAds();
+            InitializeAndShowGoogleAds();
 
             _applicationScreen.Show();
         }
 
-        private void InitilizeAndShowGoogleAds()
+        private void InitializeAndShowGoogleAds()
         {
             _bannerView = new BannerView(GOOGLE_ADS_UNIT_ID, AdSize.Banner, AdPosition.Top);
 
