@@ -12,7 +12,6 @@ public class UniformModifier : ProceduralImageModifier
 	public override Vector4 CalculateRadius(Rect imageRect)
 	{
 		// The same radius goes to all four corners whatever the rect size.
-		float r = radius;
-		return new Vector4(r, r, r, r);
+		return new Vector4(radius, radius, radius, radius);
 	}
 }
