@@ -74,7 +74,11 @@ namespace Tests
             Circle first = Place(Circles[0], 0f, 0f);
             Circle second = Place(Circles[1], 1.3f, 0f);
 
-            Run("toggle explosion", "tap -1 0", "frames 30");
+            Run("toggle explosion", "frames 10");
+            Assert.True(first.gameObject.activeSelf);
+            Assert.Equal("0", Text("game current score"));
+
+            Run("tap -1 0", "frames 30");
 
             Assert.False(first.gameObject.activeSelf || second.gameObject.activeSelf);
             Assert.Equal("2", Text("game current score"));
